@@ -459,7 +459,7 @@ namespace AlleTro
 		public static void OnScoreLoadedDelegate(UnionAssets.FLE.CEvent e)
 		{
 			GooglePlayResult result = e.data as GooglePlayResult;
-			GPLeaderBoard leaderboard = SA_Singleton<GooglePlayManager>.instance.GetLeaderBoard(string.Empty);
+			GPLeaderBoard leaderboard = SA_Singleton<GooglePlayManager>.instance.GetLeaderBoard(result.leaderboardId);
 			if (leaderboard != null)
 			{
 				GPScore currentPlayer = leaderboard.GetCurrentPlayerScore(GPBoardTimeSpan.ALL_TIME, GPCollectionType.GLOBAL);
@@ -581,7 +581,7 @@ namespace AlleTro
 		{
 			Message message = new Message();
 			AndroidMessage am = AndroidMessage.Create(title, content, "Ok");
-			am.OnComplete += message.OnComplete;
+			am.OnComplete += delegate() { message.OnComplete(); };
 			
 			return message;
 		}
