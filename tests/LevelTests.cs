@@ -203,6 +203,9 @@ public class LevelTests : GameTest
     {
         LevelController level = Play();
         PatternSystem road = Object.FindObjectOfType<PatternSystem>();
+        int low = 0, high = 0;
+        Car.onLowFuel += () => low++;
+        Car.onHighFuel += () => high++;
         Frames(10);
         Assert.Equal(91.2f, Car.fuel, 3);
 
@@ -226,6 +229,8 @@ public class LevelTests : GameTest
 
         RunOutOfFuel();
         Assert.Equal(LevelController.LevelState.loseGame, level.currentLevelState);
+        Assert.Equal(3, low);
+        Assert.Equal(2, high);
     }
 
     [Fact]
@@ -258,11 +263,12 @@ public class LevelTests : GameTest
     }
 
     /// <summary>A run that ends without a continue: on a phone whose check-point ad is gone.</summary>
-    static void Lose(int coins, int score)
+    static void Lose(int coins, int score, bool adSeen = false)
     {
         Play();
         Game.levelController.Coins = coins;
         Game.scoreController.Score = score;
+        Game.checkPointController.IsADSeen = adSeen;
         AlleTro.Bridge.showHZIncentivizedAd("check-point");
         Frames(30);
         RunOutOfFuel();
@@ -295,8 +301,11 @@ public class LevelTests : GameTest
         Assert.Equal(750, SA_Singleton<GooglePlayManager>.instance.GetLeaderBoard(AppEventHandler.LeaderboardId).GetCurrentPlayerScore(GPBoardTimeSpan.ALL_TIME, GPCollectionType.GLOBAL).score);
         Assert.Equal(1251, Game.BestScore);
 
-        // The third game shows the interstitial and starts the count again.
+        // From the third game on the interstitial shows, unless the check-point ad was seen.
         AlleTro.Bridge.fetchHZInterstitialAd("score-menu");
+        Lose(0, 0, true);
+        Frames(21);
+        Assert.DoesNotContain("interstitial", log.ToString());
         Lose(0, 0);
         Frames(21);
         Assert.Contains("interstitial score-menu show", log.ToString());
