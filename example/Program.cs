@@ -72,6 +72,17 @@ public static class Program
                 // A level loaded in this frame: its Start runs in the next one.
                 continue;
             }
+            Watch("state", level.currentLevelState, "Level " + level.currentLevelState + ": score " + SingletonManager.Instance.scoreController.Score + ", coins " + level.Coins + ", fuel " + car.fuel);
+            Watch("oldest", road.poolUsedModules[0], "Road: oldest " + road.poolUsedModules[0].name + ", newest " + road.poolUsedModules.Last().name
+                + " at x " + road.poolUsedModules.Last().position.x + ", road level " + road.currentLevelModules + ", score " + SingletonManager.Instance.scoreController.Score + ", coins " + level.Coins);
+            string packs = string.Join(", ", Object.FindObjectsOfType<FuelPack>().Select(f => f.transform.parent.name));
+            Watch("fuel packs", packs, "Fuel packs on the road: " + (packs == "" ? "none" : packs));
+            bool landing = gui.airTimePointsLabel.gameObject.activeSelf;
+            Watch("landing", landing, landing ? "Landing after " + car.AirTime.ToString("0.00") + " s in the air: " + gui.airTimePointsLabel.text + " points" : null);
+            if (gui.continueGameMenu.activeSelf && Watch("continue", gui, "Continue menu shown: the player taps continue"))
+            {
+                SingletonManager.Instance.checkPointController.ContinueGame();
+            }
             float x = car.transform.position.x;
             lastX = Math.Min(lastX, x);
 
@@ -97,21 +108,12 @@ public static class Program
             }
             lastX = x;
 
-            Watch("state", level.currentLevelState, "Level " + level.currentLevelState + ": score " + SingletonManager.Instance.scoreController.Score + ", coins " + level.Coins + ", fuel " + car.fuel);
-            Watch("oldest", road.poolUsedModules[0], "Road: oldest " + road.poolUsedModules[0].name + ", newest " + road.poolUsedModules.Last().name
-                + " at x " + road.poolUsedModules.Last().position.x + ", road level " + road.currentLevelModules + ", score " + SingletonManager.Instance.scoreController.Score + ", coins " + level.Coins);
-            Watch("fuel pack", string.Join(", ", Object.FindObjectsOfType<FuelPack>().Select(f => f.transform.parent.name)), "Fuel packs on the road: ");
-            Watch("landing", gui.airTimePointsLabel.gameObject.activeSelf, "Landing after " + car.AirTime.ToString("0.00") + " s in the air: " + gui.airTimePointsLabel.text + " points");
-            if (gui.continueGameMenu.activeSelf && Watch("continue", gui, "Continue menu shown: the player taps continue"))
-            {
-                SingletonManager.Instance.checkPointController.ContinueGame();
-            }
         }
         GUIController results = SingletonManager.Instance.guiController;
         Say("Score menu: score " + results.scoreLabel.text + ", coins " + results.coinsLabel.text);
     }
 
-    /// <summary>Prints text when the watched value changes; the fuel packs' list follows the text.</summary>
+    /// <summary>True, and prints the text if any, when the watched value has changed.</summary>
     static bool Watch(string what, object value, string text)
     {
         object before;
@@ -120,9 +122,9 @@ public static class Program
             return false;
         }
         seen[what] = value;
-        if (!(value is bool) || (bool)value)
+        if (text != null)
         {
-            Say(what == "fuel pack" ? text + (value as string == "" ? "none" : value) : text);
+            Say(text);
         }
         return true;
     }

@@ -38,11 +38,6 @@ public abstract class GameTest
         get { return SingletonManager.Instance; }
     }
 
-    protected static T[] Children<T>(Component parent) where T : Component
-    {
-        return Enumerable.Range(0, parent.transform.childCount).Select(i => parent.transform.GetChild(i).GetComponent<T>()).Where(c => c != null).ToArray();
-    }
-
     protected static void Frames(int count, float deltaTime = 0.1f)
     {
         for (int i = 0; i < count; i++)

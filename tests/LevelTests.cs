@@ -15,6 +15,11 @@ public class LevelTests : GameTest
         get { return Car.transform.GetChild(0).GetComponent<Collider>(); }
     }
 
+    static T[] Children<T>(Component parent) where T : Component
+    {
+        return Enumerable.Range(0, parent.transform.childCount).Select(i => parent.transform.GetChild(i).GetComponent<T>()).Where(c => c != null).ToArray();
+    }
+
     /// <summary>Loads the level, lets the countdown end and gives gas for one frame.</summary>
     static LevelController Play(bool load = true)
     {
