@@ -282,6 +282,7 @@ public class LevelTests : GameTest
     [Fact]
     public void ALossWithoutAContinueSavesTheResults()
     {
+        long Reported() => SA_Singleton<GooglePlayManager>.instance.GetLeaderBoard(AppEventHandler.LeaderboardId).GetCurrentPlayerScore(GPBoardTimeSpan.ALL_TIME, GPCollectionType.GLOBAL).score;
         Game.GameCenterAuth = true;
         AlleTro.Bridge.InterstitialAdDisplayListenerDelegate += (state, tag) => System.Console.WriteLine("interstitial " + tag + " " + state);
         AlleTro.Bridge.setDisplayListenerHeyzapAds(AlleTro.Bridge.InterstitialAdDisplayListenerHeyzap);
@@ -292,7 +293,7 @@ public class LevelTests : GameTest
         Assert.False(Game.checkPointController);
         Assert.False(Game.scoreController);
         Assert.Empty(SA_Singleton<GooglePlayManager>.instance.unlockedAchievements);
-        Assert.Equal(750, SA_Singleton<GooglePlayManager>.instance.GetLeaderBoard(AppEventHandler.LeaderboardId).GetCurrentPlayerScore(GPBoardTimeSpan.ALL_TIME, GPCollectionType.GLOBAL).score);
+        Assert.Equal(750, Reported());
         Frames(19);
         Assert.False(Game.guiController.scoreMenu.activeSelf);
         Frames(2);
@@ -303,7 +304,7 @@ public class LevelTests : GameTest
         Lose(751, 1251);
         Assert.Equal(new[] { true, true, true, true, true }, new[] { Game.Coins01Achieve, Game.Coins02Achieve, Game.Points01Achieve, Game.Points02Achieve, Game.Points03Achieve });
         Assert.Empty(SA_Singleton<GooglePlayManager>.instance.unlockedAchievements);
-        Assert.Equal(750, SA_Singleton<GooglePlayManager>.instance.GetLeaderBoard(AppEventHandler.LeaderboardId).GetCurrentPlayerScore(GPBoardTimeSpan.ALL_TIME, GPCollectionType.GLOBAL).score);
+        Assert.Equal(750, Reported());
         Assert.Equal(1251, Game.BestScore);
 
         // From the third game on the interstitial shows, unless the check-point ad was seen.
