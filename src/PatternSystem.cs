@@ -222,9 +222,6 @@ public class PatternSystem : MonoBehaviour {
         mNextStandarModule.position = this.currentInstantiatePosition + mLastModuleReordered.GetComponent<Module>().FinalKnotPos;
         mNextStandarModule.gameObject.SetActive(true);
 
-        //Intento pintar un módulo de combustible
-        this.PlaceFuelPack();
-
         this.PlaceNitro(mNextStandarModule);
 
 
@@ -235,6 +232,9 @@ public class PatternSystem : MonoBehaviour {
         // it is removed from. Every module must therefore sit in the pool matching its
         // moduleLevel.
         this.RemoveModuleFromList(mNextStandarModule, false, mModuleIndex);
+
+        //Intento pintar un módulo de combustible
+        this.PlaceFuelPack();
 
         this.firstPattern = this.poolUsedModules[0];
 
@@ -467,6 +467,7 @@ public class PatternSystem : MonoBehaviour {
 
     void WillNeedToPlaceFuelPack()
     {
+        SingletonManager.Instance.carController.onHighFuel -= this.WillNeedToPlaceFuelPack;
         SingletonManager.Instance.carController.onLowFuel += this.PlacingFuelPack;
     }
 

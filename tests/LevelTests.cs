@@ -218,20 +218,21 @@ public class LevelTests : GameTest
         {
             Assert.Empty(Object.FindObjectsOfType<FuelPack>());
             Car.AddFuel(Car.lowFuel - 1f - Car.fuel);
-            Transform newest = road.poolUsedModules.Last();
             for (int i = 0; i < 20 && Object.FindObjectsOfType<FuelPack>().Length == 0; i++)
             {
-                newest = road.poolUsedModules.Last();
                 Car.transform.position = road.poolUsedModules[0].position + new Vector3(181f, 0f, 0f);
                 Frames(1);
             }
             FuelPack pack = Assert.Single(Object.FindObjectsOfType<FuelPack>());
-            Assert.Same(newest, pack.transform.parent);
+            Assert.Same(road.poolUsedModules.Last(), pack.transform.parent);
             pack.OnTriggerEnter(Body);
             Assert.Equal(Car.maxFuel, Car.fuel);
             Assert.False(pack.gameObject.activeSelf);
         }
 
+        // After each refuel the road's low-fuel watch is armed once again, beside this test's own.
+        System.Delegate lowWatch = (System.Delegate)typeof(CarController).GetField("onLowFuel", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(Car);
+        Assert.Equal(2, lowWatch.GetInvocationList().Length);
         RunOutOfFuel();
         Assert.Equal(LevelController.LevelState.loseGame, level.currentLevelState);
         Assert.Equal(3, low);
