@@ -432,16 +432,16 @@ public class PatternSystem : MonoBehaviour {
     /// </summary>
     void PlaceNitro(Transform mdl)
     {
-        int mIndex = UnityEngine.Random.Range(0, 100);
+        int mRoll = UnityEngine.Random.Range(0, 100);
 
-        if (mIndex < this.percentToPlaceNitro)
+        if (mRoll < this.percentToPlaceNitro)
         {
             mdl.GetComponent<Module>().EnableNitro();
         }
     }
 #endregion Class methods
 
-    #region Fom Refactoring
+    #region Fuel pack methods
     void PlaceFuelPack()
     {
        // The request stays pending until a module that has a fuel pack receives it, retrying on
@@ -471,5 +471,5 @@ public class PatternSystem : MonoBehaviour {
         SingletonManager.Instance.carController.onLowFuel += this.PlacingFuelPack;
     }
 
-    #endregion Fom Refactoring
+    #endregion Fuel pack methods
 }
