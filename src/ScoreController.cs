@@ -51,7 +51,7 @@ public class ScoreController : MonoBehaviour
     void OnLanding()
     {
         //calculate the score earned throug landing
-        int value = (int)(SingletonManager.Instance.carController.AirTime) * airTimePoints;
+        int value = (int)SingletonManager.Instance.carController.AirTime * airTimePoints;
         SingletonManager.Instance.guiController.airTimePointsLabel.text = "+" + value.ToString();
 
         //increase score

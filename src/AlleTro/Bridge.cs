@@ -355,11 +355,11 @@ namespace AlleTro
 			{
 
 			case Bridge.FlagDisableAutomaticFetching:
-				HeyzapAds.start(ID, (HeyzapAds.FLAG_DISABLE_AUTOMATIC_FETCHING));
+				HeyzapAds.start(ID, HeyzapAds.FLAG_DISABLE_AUTOMATIC_FETCHING);
 				break;
 
 			case Bridge.FlagNoOptions:
-				HeyzapAds.start(ID, (HeyzapAds.FLAG_NO_OPTIONS));
+				HeyzapAds.start(ID, HeyzapAds.FLAG_NO_OPTIONS);
 				break;
 			}
 		}
